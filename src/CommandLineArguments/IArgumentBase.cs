@@ -1,0 +1,7 @@
+namespace MultiOneWorkflow.CommandLineArguments
+{
+	public interface IArgumentBase
+	{
+        string Flag { get; }
+	}
+}
