@@ -11,6 +11,7 @@ using DaliCommunicationModule;
 using Logging;
 using MultiOneWorkflowCore;
 using MultiOneWorkflowCore.Factories;
+using MultiOneWorkflowCore.LabelPrinters;
 using NfcCommunication;
 using PrivilegesWrapper;
 using Utility;
@@ -123,9 +124,11 @@ namespace MultiOneWorkflow
             _executor = new CliExecutorFactory().GetExecutor(_storage, false);
             _executor.Done += DoneHandler;
             _executor.LoggableEvent += LoggableEventHandler;
-            _executor.Start();
-
-            Wait(_waitObject);
+            lock (_waitObject)
+            {
+                _executor.Start();
+                Wait(_waitObject);
+            }
             return (int)_storage.LastExitCode;
         }
 
@@ -504,6 +507,7 @@ namespace MultiOneWorkflow
                 PrintHelp();
                 return ExitCode.PrinterProblem;
             }
+            ShowNames(LabelPrinters.GetAvailablePrinters(), Strings.PrintingNoAvailablePrinter);
             return ExitCode.Success;
         }
 
@@ -515,7 +519,20 @@ namespace MultiOneWorkflow
                 PrintHelp();
                 return ExitCode.PrinterProblem;
             }
+            ShowNames(LabelPrinters.GetAvailableLabels(), Strings.PrintingNoAvailableLabel);
             return ExitCode.Success;
+        }
+
+        private static void ShowNames(IList<string> names, string noneAvailable)
+        {
+            foreach (var name in names)
+            {
+                Console.WriteLine(name);
+            }
+            if (!names.Any())
+            {
+                _log.Info(noneAvailable);
+            }
         }
 
         private static Dictionary<string, string> GetIdsOfAvailableProtocols(CommType communicationType)

@@ -18,10 +18,10 @@ namespace MultiOneWorkflow
             }
             _factory = factory;
         }
-        public Dictionary<IArgument, IArgument> CombinationsNotRecommended(string[] args)
+        public List<KeyValuePair<IArgument, IArgument>> CombinationsNotRecommended(string[] args)
         {
             var arguments = _factory.Create(args);
-            var result = new Dictionary<IArgument, IArgument>();
+            var result = new List<KeyValuePair<IArgument, IArgument>>();
             var usedByKey = new List<Tuple<IArgument, IArgument>>();
             foreach (var argument1 in arguments)
             {
@@ -32,7 +32,7 @@ namespace MultiOneWorkflow
                 {
                     if (!usedByKey.Any(z => z.Item1 == argument1 && z.Item2 == argument2))
                     {
-                        result.Add(argument1, argument2);
+                        result.Add(new KeyValuePair<IArgument, IArgument>(argument1, argument2));
                         usedByKey.Add(new Tuple<IArgument, IArgument>(argument1, argument2));
                         usedByKey.Add(new Tuple<IArgument, IArgument>(argument2, argument1));
                     }

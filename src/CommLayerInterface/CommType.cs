@@ -1,0 +1,10 @@
+namespace CommLayerInterface
+{
+    public enum CommType
+    {
+        Undefined,
+        DALI,
+        NFC,
+        Dali = DALI
+    }
+}

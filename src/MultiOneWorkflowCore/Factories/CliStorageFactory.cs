@@ -1,0 +1,10 @@
+namespace MultiOneWorkflowCore.Factories
+{
+    public class CliStorageFactory
+    {
+        public WorkflowStorage GetWorkflowStorage()
+        {
+            return new WorkflowStorage();
+        }
+    }
+}
