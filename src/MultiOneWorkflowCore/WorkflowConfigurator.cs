@@ -21,6 +21,7 @@ namespace MultiOneWorkflowCore
             var configuration = new WorkflowConfiguration();
             var settings = new Dictionary<string, Action<bool>>
             {
+                { nameof(WorkflowConfiguration.IgnoreWarnings), value => configuration.IgnoreWarnings = value },
                 { nameof(WorkflowConfiguration.WriteAndVerify), value => configuration.WriteAndVerify = value },
                 { nameof(WorkflowConfiguration.MultipleDeviceConfiguring), value => configuration.MultipleDeviceConfiguring = value },
                 { nameof(WorkflowConfiguration.CommissionAll), value => configuration.CommissionAll = value },

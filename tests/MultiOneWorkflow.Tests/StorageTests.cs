@@ -17,14 +17,14 @@ namespace MultiOneWorkflow.Tests
         }
 
         [Theory]
-        [InlineData("continue")]
-        [InlineData("halt")]
-        public void TheWorkflowFileIsLoadedAndShown(string onWarnings)
+        [InlineData("continue", "")]
+        [InlineData("halt", "<IgnoreWarnings>true</IgnoreWarnings>")]
+        public void TheWorkflowFileIsLoadedAndShown(string onWarnings, string ignoreWarnings)
         {
             using (var folder = new TempFolder())
             {
                 var file = folder.Write("workflow.xml",
-                    "<WorkflowConfiguration><WriteAndVerify>false</WriteAndVerify><DaliFactoryNew>true</DaliFactoryNew></WorkflowConfiguration>");
+                    $"<WorkflowConfiguration>{ignoreWarnings}<WriteAndVerify>false</WriteAndVerify><DaliFactoryNew>true</DaliFactoryNew></WorkflowConfiguration>");
                 var steps = Connected("/p", "d", "/w", file, "/c", onWarnings);
 
                 Assert.Equal(ExitCode.Success, steps.Run("WorkflowConfigurationFile"));
