@@ -4,7 +4,6 @@ namespace CommLayerInterface
     {
         Undefined,
         DALI,
-        NFC,
-        Dali = DALI
+        NFC
     }
 }

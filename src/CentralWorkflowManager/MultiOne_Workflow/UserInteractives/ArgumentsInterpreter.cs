@@ -139,12 +139,12 @@ namespace MultiOneWorkflow
             WorkflowFileProvided = false;
             ScheduleFileProvided = false;
             ProtocolProvided = false;
-            ProtocolSelected = CommType.Dali;
+            ProtocolSelected = CommType.DALI;
             SupportedDevicesFileProvided = false;
             LabelDataLocationProvided = false;
             CityTouchClientSerializedViewmodelsFileLocationProvided = false;
             GetAvailableCommunicationInterfacePortsProtocolProvided = false;
-            GetAvailableCommunicationInterfacePortsProtocolSelected = CommType.Dali;
+            GetAvailableCommunicationInterfacePortsProtocolSelected = CommType.DALI;
             CommunicationInterfacePortProvided = false;
             ContinueOnRecoverableErrors = false;
             CommunicationAddressProvided = false;
@@ -354,7 +354,7 @@ namespace MultiOneWorkflow
             switch (selectedProtocol)
             {
                 case PROTOCOL_DALI:
-                    return CommType.Dali;
+                    return CommType.DALI;
                 case PROTOCOL_NFC:
                     return CommType.NFC;
                 default:
@@ -552,14 +552,14 @@ namespace MultiOneWorkflow
             if (parsedArgs.ContainsKey(Program.Actions.Protocol))
             {
                 ProtocolSelected = ParseSelectedProtocol(parsedArgs[Program.Actions.Protocol]);
-                CorrectProtocolProvided = ProtocolSelected == CommType.Dali || ProtocolSelected == CommType.NFC;
+                CorrectProtocolProvided = ProtocolSelected == CommType.DALI || ProtocolSelected == CommType.NFC;
                 ProtocolProvided = true;
             }
             if (parsedArgs.ContainsKey(Program.Actions.GetAvailableCommunicationInterfacePorts))
             {
                 GetAvailableCommunicationInterfacePortsProtocolSelected = ParseSelectedProtocol(
                            parsedArgs[Program.Actions.GetAvailableCommunicationInterfacePorts]);
-                CorrectGetAvailableCommunicationInterfacesPortsProtocolProvided = GetAvailableCommunicationInterfacePortsProtocolSelected == CommType.Dali
+                CorrectGetAvailableCommunicationInterfacesPortsProtocolProvided = GetAvailableCommunicationInterfacePortsProtocolSelected == CommType.DALI
                     || GetAvailableCommunicationInterfacePortsProtocolSelected == CommType.NFC;
                 GetAvailableCommunicationInterfacePortsProtocolProvided = true;
             }
