@@ -20,7 +20,7 @@ namespace MultiOneWorkflow
 {
     public class Program
     {
-        private const string ZENTEVIK_SIMPLESET_INTERFACE = "LCN9600";
+        private const string SIMPLESET_INTERFACE = "LCN9600";
 
         private const string VERBOSE_LOGGER_NAME = "MultiOne Workflow CLI log Verbose";
         private const string LOG_ALWAYS_LOGGER_NAME = "MultiOne Workflow CLI log Always";
@@ -158,8 +158,8 @@ namespace MultiOneWorkflow
             string commissionAll = _storage.WorkflowConfiguration.CommissionAll ? Strings.EnabledText : Strings.DisabledText;
             _log.Info(String.Format(Strings.CommissionAllEnabled, commissionAll));
 
-            string multipleDevice = _storage.WorkflowConfiguration.CheckDeviceModel ? Strings.EnabledText : Strings.DisabledText;
-            _log.Info(String.Format(Strings.CheckDeviceModelEnabled, multipleDevice));
+            string checkDeviceModel = _storage.WorkflowConfiguration.CheckDeviceModel ? Strings.EnabledText : Strings.DisabledText;
+            _log.Info(String.Format(Strings.CheckDeviceModelEnabled, checkDeviceModel));
 
             string daliFactoryNew = _storage.WorkflowConfiguration.DaliFactoryNew ? Strings.EnabledText : Strings.DisabledText;
             _log.Info(String.Format(Strings.DaliFactoryNew, daliFactoryNew));
@@ -559,7 +559,7 @@ namespace MultiOneWorkflow
                         CommunicationSetting settings = comm.Settings;
                         foreach (ItemValue item in settings.Groups[0].Values[0].Items)
                         {
-                            if (item.Name == ZENTEVIK_SIMPLESET_INTERFACE)
+                            if (item.Name == SIMPLESET_INTERFACE)
                             {
                                 returnDictionary.Add(item.Name, item.Name);
                             }
