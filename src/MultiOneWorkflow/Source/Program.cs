@@ -66,8 +66,7 @@ namespace MultiOneWorkflow
         {
             Thread.CurrentThread.Name = "MainThread";
 
-            var domain = AppDomain.CurrentDomain;
-            domain.UnhandledException += UnhandledException;
+            AppDomain.CurrentDomain.UnhandledException += UnhandledException;
 
             ArgumentsInterpreter interpreter = new ArgumentsInterpreter();
             string logLocation = Path.Combine(AssemblyInfo.GetApplicationDataPathWithApplicationSpecificHash(), Strings.RollingLogFile);

@@ -600,7 +600,7 @@ namespace MultiOneWorkflow
                 var address = parsedArgs[Program.Actions.CommunicationAddress];
                 if (byte.TryParse(address, out var addressValue))
                 {
-                    CommunicationAddress = new byte?(addressValue);
+                    CommunicationAddress = addressValue;
                     CommunicationAddressProvided = true;
                 }
             }
