@@ -6,7 +6,7 @@ using Xunit;
 
 namespace MultiOneWorkflow.Tests
 {
-    /// <summary>Jobs 1 to 4: the built program, from the command line, up to the licence check.</summary>
+    /// <summary>The built program, from the command line, up to the licence check.</summary>
     public class CommandLineTests
     {
         [Theory]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace MultiOneWorkflow.Tests
 {
-    /// <summary>Jobs 5, 7 and 8: the connected interfaces, the connection and identify only, through Program's steps.</summary>
+    /// <summary>The connected interfaces, the connection and identify only, through Program's steps.</summary>
     public class ConnectionTests
     {
         private const string TwoDaliPorts = "MULTIONE_DALI_PORTS=COM3;COM4";

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MultiOneWorkflow.Tests
 {
-    /// <summary>Job 15: the run, with the executor started and its events routed as Main does.</summary>
+    /// <summary>The run, with the executor started and its events routed as Main does.</summary>
     public class RunTests
     {
         private static ProgramSteps Connected(string ports, params string[] args)

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace MultiOneWorkflow.Tests
 {
-    /// <summary>Jobs 6 and 9 to 14: files and settings into the storage, through Program's steps.</summary>
+    /// <summary>Files and settings into the storage, through Program's steps.</summary>
     public class StorageTests
     {
         private const string OnePort = "MULTIONE_DALI_PORTS=COM3";
